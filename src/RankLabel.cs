@@ -13,6 +13,10 @@ public class RankLabel : MonoBehaviour {
 		}
 	}
 
+	void OnEnable() {
+		Refresh();
+	}
+
 	protected void Refresh() {
 		Lanroro.GameCenterRecord record = Lanroro.GameCenter.GetGameCenterRecord("score", 0, 0);
 		if (record == null || record.rank == 0) {

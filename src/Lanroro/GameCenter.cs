@@ -288,7 +288,7 @@ namespace Lanroro
 			FlushReports();
 		}
 
-		private void OnScoreReportFailed(Dictionary<string, object> dict) {
+		private void OnScoreReportFailed() {
 			OnScoreReported(null);
 		}
 		

@@ -1,0 +1,8 @@
+public enum BoardMode {
+	NormalMode,
+	DestroyOneMode,
+	DestroyRowMode,
+	DestroyColumnMode,
+	DestroyAreaMode,
+	DestroyColorMode
+}

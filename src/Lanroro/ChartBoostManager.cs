@@ -1,0 +1,75 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+namespace Lanroro
+{
+	public class ChartBoostManager : MonoBehaviour
+	{
+		public static event System.Action onInterstitialDimissed;
+		public static event System.Action onMoreGamesDimissed;
+
+		public static string targetName = "LanroroChartBoost";
+
+		public static Dictionary<string, string> config;
+
+		private static bool initialised = false;
+
+		public static void Initialise()
+		{
+			if(initialised)
+			{
+				return;
+			}
+			initialised = true;
+
+			config = Common.LoadConfig<Dictionary<string, string>>("chartboost", false, true);
+
+			if(GameObject.Find(targetName) == null)
+			{
+				new GameObject(targetName, typeof(ChartBoostManager));
+			}
+
+			ChartBoostPluginIOS.SetupChartBoost(targetName, config);
+		}
+
+		public static void CacheInterstitial()
+		{
+			ChartBoostPluginIOS.ChartBoostCacheInterstitial();
+		}
+
+		public static void CacheMoreGames()
+		{
+			ChartBoostPluginIOS.ChartBoostCacheMoreGames();
+		}
+
+		public static void ShowInterstitialImmediate()
+		{
+			if(ChartBoostPluginIOS.ChartBoostHasCachedInterstitial())
+			{
+				ChartBoostPluginIOS.ChartBoostShowInterstitial();
+			}
+		}
+
+		void Awake()
+		{
+			name = targetName;
+
+			if(!initialised)
+			{
+				Initialise();
+			}
+		}
+
+		void OnInterstitialDimissed()
+		{
+			if(onInterstitialDimissed != null)
+				onInterstitialDimissed();
+		}
+
+		void OnMoreGamesDimissed()
+		{
+			if(onMoreGamesDimissed != null)
+				onMoreGamesDimissed();
+		}
+	}
+}
