@@ -22,6 +22,7 @@ public class ItemManager : MonoBehaviour {
 	public void AppleMode(BoardMode mode) {
 		usedCounts[(int)mode - 1]++;
 		ItemsModel.instance.AddStars(-1);
+		Game.instance.hud.Refresh();
 	}
 
 	public bool CanRevive() {

@@ -73,10 +73,10 @@ public class Play : IDisposable {
 		scene.Frames(30);
 	}
 
-	/// <summary>Starts a game, then resumes it from a saved board: rows from the top, a digit a block
+	/// <summary>Starts a game if none is showing, then resumes it from a saved board: rows from the top, a digit a block
 	/// of that colour, a letter a coin block (a = 0), '.' empty.</summary>
 	public void Layout(int score, int level, int target, params string[] rows) {
-		Do("click Play");
+		if (Showing("Menu")) Do("click Play");
 		string[] cells = new string[64];
 		for (int x = 0; x < 8; x++) {
 			for (int y = 0; y < 8; y++) {
@@ -99,6 +99,15 @@ public class Play : IDisposable {
 			Block b = board.blocks[x, y];
 			return b == null ? '.' : b.IsCoin ? (char)('a' + b.Type) : (char)('0' + b.Type);
 		}).ToArray()).TrimEnd('.')).SkipWhile(r => r.Length == 0).ToArray();
+	}
+
+	/// <summary>Runs frames until what the network answers has arrived.</summary>
+	public void Until(Func<bool> done) {
+		for (int i = 0; i < 500 && !done(); i++) {
+			System.Threading.Thread.Sleep(10);
+			scene.Frames(1);
+		}
+		Assert.True(done());
 	}
 
 	public bool Logged(string text) {
