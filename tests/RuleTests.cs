@@ -128,7 +128,6 @@ public class RuleTests {
 			for (int i = 0; i < scores.Length; i++) UserData.instance.SaveScore(i + 1, scores[i]);
 			Assert.Equal(new List<int> { 1100, 1000, 900, 800, 700, 700, 600, 500, 400, 300 }, UserData.instance.LoadScore());
 			Assert.Equal(new List<int> { 2, 8, 6, 10, 4, 12, 9, 5, 11, 1 }, UserData.instance.LoadLevels());
-			p.scene.Frames(60);
 		}
 	}
 
