@@ -114,7 +114,9 @@ public class Scene {
 		Cursor cursor = Node("Cursor", prefabs, typeof(BoxCollider), typeof(Cursor)).GetComponent<Cursor>();
 		cursor.sprite = Add<UITiledSprite>("Frame", cursor.gameObject);
 		GameObject scoreHud = Node("ScoreHUD", prefabs, typeof(UILabel));
-		GameObject levelUpPrefab = Node("LevelUp", prefabs, typeof(UILabel));
+		GameObject levelUpPrefab = Node("LevelUp", prefabs, typeof(UILabel), typeof(AutoDisable));
+		levelUpPrefab.GetComponent<UILabel>().text = "Level up!";
+		levelUpPrefab.GetComponent<AutoDisable>().delayTime = 1.5f;
 		ClothesButton clothesButton = Node("ClothesButton", prefabs, typeof(UICheckbox), typeof(ClothesButton), typeof(Animation), typeof(BoxCollider)).GetComponent<ClothesButton>();
 		clothesButton.checkbox = clothesButton.GetComponent<UICheckbox>();
 		clothesButton.checkbox.enabled = false;
@@ -206,14 +208,14 @@ public class Scene {
 		controller.fishSound = Clip("fish");
 		controller.brushSound = Clip("brush");
 		controller.popSounds = new AudioClip[] { Clip("pop1"), Clip("pop2"), Clip("pop3") };
-		controller.amazing = Hidden("Amazing", gamePanel, typeof(AutoDisable));
-		controller.exellent = Hidden("Excellent", gamePanel, typeof(AutoDisable));
-		controller.fantasic = Hidden("Fantastic", gamePanel, typeof(AutoDisable));
-		game.clear = Hidden("Clear", gamePanel, typeof(AutoDisable));
-		foreach (GameObject banner in new GameObject[] { controller.amazing, controller.exellent, controller.fantasic }) {
-			banner.GetComponent<AutoDisable>().delayTime = 1.5f;
+		controller.amazing = Hidden("Amazing", gamePanel, typeof(UILabel), typeof(AutoDisable));
+		controller.exellent = Hidden("Excellent", gamePanel, typeof(UILabel), typeof(AutoDisable));
+		controller.fantasic = Hidden("Fantastic", gamePanel, typeof(UILabel), typeof(AutoDisable));
+		game.clear = Hidden("Clear", gamePanel, typeof(UILabel), typeof(AutoDisable));
+		foreach (GameObject banner in new GameObject[] { controller.amazing, controller.exellent, controller.fantasic, game.clear }) {
+			banner.GetComponent<UILabel>().text = banner.name + "!";
+			banner.GetComponent<AutoDisable>().delayTime = banner == game.clear ? 2.5f : 1.5f;
 		}
-		game.clear.GetComponent<AutoDisable>().delayTime = 2.5f;
 		game.revive = Hidden("ReviveAnim", gamePanel, typeof(Animation));
 		game.newheal = Node("NewHeal", game.revive);
 		game.saveNode = Hidden("Save", gamePanel);
@@ -366,7 +368,7 @@ public class Scene {
 
 	/// <summary>
 	/// Runs a command of the player: tap X Y, click NAME, wait S or show; then frames until the tools'
-	/// animations end. Returns what went wrong, or null.
+	/// animations end, and a second more for what follows them. Returns what went wrong, or null.
 	/// </summary>
 	public string Command(string line) {
 		string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -385,8 +387,8 @@ public class Scene {
 		} else {
 			return "commands: tap X Y, click NAME, wait S, show, quit";
 		}
-		Frames(30);
 		for (int i = 0; i < 600 && board.locked; i++) Frames(1);
+		Frames(30);
 		return null;
 	}
 

@@ -376,6 +376,7 @@ public class Game : MonoBehaviour {
 
 	public IEnumerator SettleGame() {
 		if (instance.CheckWin()) {
+			GameWin();
 			NewLevel();
 		}
 		else if (ItemManager.instance.CanRevive()) {

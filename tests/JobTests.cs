@@ -39,11 +39,13 @@ public class JobTests {
 		using (Play p = new Play()) {
 			p.Layout(0, 1, 1000,
 				"1.....",
-				"0a2...",
-				"002333");
-			p.Do("tap 0 0");
-			Assert.Equal(new[] { ".2", "12333" }, p.Rows());
-			Assert.Equal("80", p.Text("Score"));
+				"000a2.",
+				"000002",
+				"000333");
+			string screen = p.Do("tap 0 0");
+			Assert.Equal(new[] { "..22", "1333" }, p.Rows());
+			Assert.Contains("Game/Score: 720\n", screen);
+			Assert.Contains("Game/Excellent: Excellent!\n", screen);
 			Assert.Equal("5", p.Text("Coins"));
 		}
 	}
@@ -62,7 +64,9 @@ public class JobTests {
 	public void AWonLevelGoesOnToTheNext() {
 		using (Play p = new Play()) {
 			p.Layout(990, 1, 1000, "1200");
-			p.Do("tap 2 0");
+			string screen = p.Do("tap 2 0");
+			Assert.Contains("Game/Clear: Clear!\n", screen);
+			Assert.Contains("LevelUp(Clone): Level up!\n", screen);
 			Assert.Equal("2", p.Text("Level"));
 			Assert.Equal("2,210", p.Text("Target"));
 			Assert.Equal(8, p.Rows().Length);
@@ -121,48 +125,45 @@ public class JobTests {
 		}
 	}
 
-	static Play Tool(string tool, int x, int y) {
+	static Play Tool(string tool, int x, int y, int score) {
 		Play p = new Play();
 		p.Paid("stars_pack");
 		p.Layout(0, 1, 1000,
 			"0a23",
 			"1230",
 			"2301");
-		p.Do("click " + tool, "tap " + x + " " + y, "click Cursor(Clone)");
+		string screen = p.Do("click " + tool, "tap " + x + " " + y, "click Cursor(Clone)");
+		Assert.Contains("Game/Score: " + score + "\n", screen);
 		Assert.Equal("9", p.Text("Stars"));
 		return p;
 	}
 
 	[Fact]
 	public void TheRowToolClearsARow() {
-		using (Play p = Tool("RowTool", 2, 1)) {
+		using (Play p = Tool("RowTool", 2, 1, 80)) {
 			Assert.Equal(new[] { "0a23", "2301" }, p.Rows());
-			Assert.Equal(80, p.scene.game.score);
 		}
 	}
 
 	[Fact]
 	public void TheColumnToolClearsAColumn() {
-		using (Play p = Tool("ColumnTool", 1, 0)) {
+		using (Play p = Tool("ColumnTool", 1, 0, 45)) {
 			Assert.Equal(new[] { "023", "130", "201" }, p.Rows());
-			Assert.Equal(45, p.scene.game.score);
 			Assert.Equal("5", p.Text("Coins"));
 		}
 	}
 
 	[Fact]
 	public void TheAreaToolClearsASquare() {
-		using (Play p = Tool("AreaTool", 1, 1)) {
+		using (Play p = Tool("AreaTool", 1, 1, 405)) {
 			Assert.Equal(new[] { "3", "0", "1" }, p.Rows());
-			Assert.Equal(405, p.scene.game.score);
 		}
 	}
 
 	[Fact]
 	public void TheColourToolClearsAColour() {
-		using (Play p = Tool("ColorTool", 3, 1)) {
+		using (Play p = Tool("ColorTool", 3, 1, 80)) {
 			Assert.Equal(new[] { "1223", "2331" }, p.Rows());
-			Assert.Equal(80, p.scene.game.score);
 			Assert.Equal("5", p.Text("Coins"));
 		}
 	}

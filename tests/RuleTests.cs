@@ -182,4 +182,20 @@ public class RuleTests {
 			Assert.Equal(3, StoreManager.GetProducts().Count);
 		}
 	}
+
+	[Fact]
+	public void APlatformTableAnswersTheDevicesValue() {
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
+		PlatformTable table = ScriptableObject.CreateInstance<PlatformTable>();
+		table.strings = new PlatformString[] {
+			new PlatformString { name = "count", ios = "7", android = "8", editor = "9" },
+			new PlatformString { name = "speed", ios = "2.5", android = "1.5", editor = "0.5" },
+		};
+		Assert.Equal("7", table.GetString("count"));
+		Assert.Equal(7, table.GetInt("count"));
+		Assert.Equal(2.5f, table.GetFloat("speed"));
+		Assert.Null(table.GetString("missing"));
+		Assert.Equal(3, table.GetInt("missing", 3));
+		Assert.Equal(1.5f, table.GetFloat("missing", 1.5f));
+	}
 }
