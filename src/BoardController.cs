@@ -376,7 +376,7 @@ public class BoardController : MonoBehaviour
                     bs.Add(b);
                     Transform fish = Instantiate(fishPrefab) as Transform;
                     fish.parent = board.anchor;
-                    fish.position = board.GetPosition(board.columns, b.y);
+                    fish.localPosition = board.GetPosition(board.columns, b.y);
                     fishes.Add(fish);
                 }
             }

@@ -292,6 +292,7 @@ public class Game : MonoBehaviour {
 		PlayerPrefs.SetInt("bubbles", bubbles);
 		PlayerPrefs.SetInt("game_coins", coins);
 		PlayerPrefs.SetInt("game_over", gameOver ? 1:0);
+		PlayerPrefs.SetInt("base_score", baseScore);
 	}
 	
 	public void Load() {
@@ -302,6 +303,7 @@ public class Game : MonoBehaviour {
 		bubbles = PlayerPrefs.GetInt("bubbles");
 		coins = PlayerPrefs.GetInt("game_coins");
 		gameOver = PlayerPrefs.GetInt("game_over") == 1;
+		baseScore = PlayerPrefs.GetInt("base_score");
 		Refresh();
 		board.Restore();
 		board.Fall();

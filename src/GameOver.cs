@@ -59,10 +59,12 @@ public class GameOver : MonoBehaviour {
 		}
 	}
 
+	private System.Action<string> purchaseHandler;
+
 	void Start() {
 		mStarted = true;
 
-		Lanroro.StoreManager.onPurchaseComplete += (identifier) => {
+		Lanroro.StoreManager.onPurchaseComplete += purchaseHandler = (identifier) => {
 			totalCoinsLabel.Number = ItemsModel.instance.GetCoins();
 			if (!autoads.ShouldShowAds()) {
 				doubleCoinsButton.SetActive(false);
@@ -73,6 +75,10 @@ public class GameOver : MonoBehaviour {
 		};
 
 		OnEnable();
+	}
+
+	void OnDestroy() {
+		Lanroro.StoreManager.onPurchaseComplete -= purchaseHandler;
 	}
 
 	void OnEnable() {

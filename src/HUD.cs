@@ -15,10 +15,16 @@ public class HUD : MonoBehaviour {
 	public GameObject	starsButton;
 	public GameObject	starsDock;
 
+	private System.Action<string> purchaseHandler;
+
 	void Start() {
-		Lanroro.StoreManager.onPurchaseComplete += (obj) => {
+		Lanroro.StoreManager.onPurchaseComplete += purchaseHandler = (obj) => {
 			Refresh();
 		};
+	}
+
+	void OnDestroy() {
+		Lanroro.StoreManager.onPurchaseComplete -= purchaseHandler;
 	}
 
 	public void Refresh() {

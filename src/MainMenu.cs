@@ -35,9 +35,11 @@ public class MainMenu : MonoBehaviour {
 
 	private bool 		mStarted = false;
 
+	private System.Action<Lanroro.GameCenterRecord> recordHandler;
+
 	void Start() {
 
-		Lanroro.GameCenter.onGameCenterRecordFetched += (record) => {
+		Lanroro.GameCenter.onGameCenterRecordFetched += recordHandler = (record) => {
 			this.Refresh();
 		};
 
@@ -45,6 +47,10 @@ public class MainMenu : MonoBehaviour {
 
 		mStarted = true;
 		OnEnable();
+	}
+
+	void OnDestroy() {
+		Lanroro.GameCenter.onGameCenterRecordFetched -= recordHandler;
 	}
 
 	void OnEnable() {
@@ -69,9 +75,6 @@ public class MainMenu : MonoBehaviour {
 
 		if (ItemsModel.instance.HasNewReward()) {
 			reward.SetActive(true);
-		}
-		else if (autoads.ShouldShowAds()) {
-			Lanroro.ChartBoostManager.ShowInterstitialImmediate();
 		}
 		
 		if (ItemsModel.instance.GetMainMenuTimes() <= 1) {

@@ -59,7 +59,7 @@ public class PlatformTable : ScriptableObject {
         {
             return defaultValue;
         }
-        return float.Parse(str);
+        return float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
     }
 
 }

@@ -43,15 +43,21 @@ public class Shop : MonoBehaviour {
 		instance = this;
 	}
 	
+	private System.Action<string> purchaseHandler;
+
 	void Start() {
 		mStarted = true;
 
-		Lanroro.StoreManager.onPurchaseComplete += (identifier) => {
+		Lanroro.StoreManager.onPurchaseComplete += purchaseHandler = (identifier) => {
 			this.Refresh();
 			AM.sfx.BuySound();
 		};
 
 		OnEnable();
+	}
+
+	void OnDestroy() {
+		Lanroro.StoreManager.onPurchaseComplete -= purchaseHandler;
 	}
 
 	void OnEnable() {

@@ -235,6 +235,11 @@ public class JobTests {
 			p.Do("click PauseButton", "click Resume");
 			Assert.Equal(rows, p.Rows());
 			Assert.Equal(score, p.scene.game.score);
+			// past level one the progress counts from the score the level began with
+			p.Layout(990, 1, 1000, "1200");
+			p.Do("tap 2 0");
+			p.scene.game.baseScore = 0;
+			Assert.Contains("Game/Progress: [0.00]\n", p.Do("click PauseButton", "click Resume"));
 		}
 	}
 
@@ -262,6 +267,9 @@ public class JobTests {
 			p.Start();
 			Assert.False(p.Logged("Ads: banner shown"));
 			Assert.False(p.Logged("Chartboost: interstitial shown"));
+			Application.platform = RuntimePlatform.Android;
+			AdsManager.ShowAds(0.5f, 1f);
+			Assert.True(p.Logged("Show Ads"));
 		}
 	}
 

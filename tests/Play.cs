@@ -40,7 +40,7 @@ public class Play : IDisposable {
 		}
 		foreach (KeyValuePair<FieldInfo, object> p in pristine) {
 			object v = p.Value;
-			bool fresh = v is IEnumerable && !(v is string) && !(v is Array) || v != null && v.GetType().Assembly == typeof(UnityEngine.Object).Assembly;
+			bool fresh = v is IEnumerable && !(v is string) && !(v is Array) || v != null && !(v is ValueType) && v.GetType().Assembly == typeof(UnityEngine.Object).Assembly;
 			p.Key.SetValue(null, fresh ? Activator.CreateInstance(v.GetType()) : v);
 		}
 	}

@@ -167,19 +167,22 @@ public class RuleTests {
 			Task.Run(() => {
 				while (server.IsListening) {
 					HttpListenerContext c = server.GetContext();
-					byte[] body = Encoding.UTF8.GetBytes("{ \"banner\": \"remote-unit-id\" }");
-					c.Response.StatusCode = c.Request.Url.AbsolutePath == "/game/ads.json" ? 200 : 404;
+					string path = c.Request.Url.AbsolutePath;
+					byte[] body = Encoding.UTF8.GetBytes(path == "/game/common_ios.json" ? "{ \"platform\": 1 }" : "{ \"banner\": \"remote-unit-id\" }");
+					c.Response.StatusCode = path == "/game/ads.json" || path.StartsWith("/game/common") ? 200 : 404;
 					c.Response.OutputStream.Write(body, 0, c.Response.StatusCode == 200 ? body.Length : 0);
 					c.Response.Close();
 				}
 			});
 			p.Start();
 			Assert.Equal("banner-unit-id", AdsManager.config["banner"]);
-			p.Until(() => File.Exists(Path.Combine(p.dir, "configs", "ads.bin")));
+			p.Until(() => File.Exists(Path.Combine(p.dir, "configs", "ads.bin")) && File.Exists(Path.Combine(p.dir, "configs", "common_ios.bin")));
 			server.Stop();
 			p.Start();
 			Assert.Equal("remote-unit-id", AdsManager.config["banner"]);
 			Assert.Equal(3, StoreManager.GetProducts().Count);
+			// the shared config and the device's own are both merged
+			Assert.Equal(new[] { "banner", "platform" }, GameObject.Find("Config").GetComponent<LanroroPlugin>().configs.Keys);
 		}
 	}
 
@@ -197,5 +200,8 @@ public class RuleTests {
 		Assert.Null(table.GetString("missing"));
 		Assert.Equal(3, table.GetInt("missing", 3));
 		Assert.Equal(1.5f, table.GetFloat("missing", 1.5f));
+		// a device whose locale writes a decimal comma reads the table's dots all the same
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+		Assert.Equal(2.5f, table.GetFloat("speed"));
 	}
 }

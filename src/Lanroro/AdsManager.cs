@@ -37,17 +37,26 @@ namespace Lanroro
 			    new GameObject(targetName, typeof(AdsManager));
 			}
 
-			AdsPluginIOS.AdsSetup(targetName, config);
+			if(Application.platform == RuntimePlatform.IPhonePlayer)
+				AdsPluginIOS.AdsSetup(targetName, config);
+			else
+				AdsPluginDefault.AdsSetup(targetName, config);
 		}
 
 		public static void ShowAds(float x, float y)
 		{
-			AdsPluginIOS.AdsShow(x, y);
+			if(Application.platform == RuntimePlatform.IPhonePlayer)
+				AdsPluginIOS.AdsShow(x, y);
+			else
+				AdsPluginDefault.AdsShow(x, y);
 		}
 
 		public static void RemoveAds()
 		{
-			AdsPluginIOS.AdsRemove();
+			if(Application.platform == RuntimePlatform.IPhonePlayer)
+				AdsPluginIOS.AdsRemove();
+			else
+				AdsPluginDefault.AdsRemove();
 		}
 
 		/**

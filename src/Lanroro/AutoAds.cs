@@ -9,9 +9,11 @@ namespace Lanroro
 		public string[] identifiers; // List of IAPIndentifiers. These products would enable user to have ad-free experience
 		public Vector2 position = new Vector2(0.5f, 1);
 
+		private System.Action<string> purchaseHandler;
+
 		void Start()
 		{
-			StoreManager.onPurchaseComplete += delegate(string identifier) {
+			StoreManager.onPurchaseComplete += purchaseHandler = delegate(string identifier) {
 				// Checks every listed product, not just the one bought.
 				if(!ShouldShowAds())
 				{
@@ -23,6 +25,11 @@ namespace Lanroro
 			{
 				AdsManager.ShowAds(position.x, position.y);
 			}
+		}
+
+		void OnDestroy()
+		{
+			StoreManager.onPurchaseComplete -= purchaseHandler;
 		}
 
 		/// <summary>

@@ -20,6 +20,8 @@ public class AutoChartBoost : MonoBehaviour
 		}
 	}
 	private bool mStarted;
+	private System.Action interstitialHandler;
+	private System.Action moreGamesHandler;
 
 	void Start ()
 	{
@@ -29,13 +31,19 @@ public class AutoChartBoost : MonoBehaviour
 		ChartBoostManager.CacheMoreGames();
 		
 		//Re-cache when the interstitial or more games pop-up is dismissed
-        ChartBoostManager.onInterstitialDimissed += () => {
+        ChartBoostManager.onInterstitialDimissed += interstitialHandler = () => {
 			ChartBoostManager.CacheInterstitial();
 		};
 
-        ChartBoostManager.onMoreGamesDimissed += () => {
+        ChartBoostManager.onMoreGamesDimissed += moreGamesHandler = () => {
 			ChartBoostManager.CacheMoreGames();
 		};
     }
+
+	void OnDestroy()
+	{
+		ChartBoostManager.onInterstitialDimissed -= interstitialHandler;
+		ChartBoostManager.onMoreGamesDimissed -= moreGamesHandler;
+	}
 }
 }

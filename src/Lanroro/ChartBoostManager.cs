@@ -29,22 +29,31 @@ namespace Lanroro
 				new GameObject(targetName, typeof(ChartBoostManager));
 			}
 
-			ChartBoostPluginIOS.SetupChartBoost(targetName, config);
+			if(Application.platform == RuntimePlatform.IPhonePlayer)
+				ChartBoostPluginIOS.SetupChartBoost(targetName, config);
+			else
+				ChartBoostPluginDefault.SetupChartBoost(targetName, config);
 		}
 
 		public static void CacheInterstitial()
 		{
-			ChartBoostPluginIOS.ChartBoostCacheInterstitial();
+			if(Application.platform == RuntimePlatform.IPhonePlayer)
+				ChartBoostPluginIOS.ChartBoostCacheInterstitial();
+			else
+				ChartBoostPluginDefault.ChartBoostCacheInterstitial();
 		}
 
 		public static void CacheMoreGames()
 		{
-			ChartBoostPluginIOS.ChartBoostCacheMoreGames();
+			if(Application.platform == RuntimePlatform.IPhonePlayer)
+				ChartBoostPluginIOS.ChartBoostCacheMoreGames();
+			else
+				ChartBoostPluginDefault.ChartBoostCacheMoreGames();
 		}
 
 		public static void ShowInterstitialImmediate()
 		{
-			if(ChartBoostPluginIOS.ChartBoostHasCachedInterstitial())
+			if(Application.platform == RuntimePlatform.IPhonePlayer && ChartBoostPluginIOS.ChartBoostHasCachedInterstitial())
 			{
 				ChartBoostPluginIOS.ChartBoostShowInterstitial();
 			}

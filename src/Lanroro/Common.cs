@@ -113,7 +113,7 @@ namespace Lanroro
         }
 
 		public static string GetRemoteConfigPath(string name){
-			return Path.Combine(Path.Combine(config.server, config.identifier), name + ".json");
+			return config.server.TrimEnd('/') + "/" + config.identifier + "/" + name + ".json";
 		}
 
 
@@ -213,7 +213,8 @@ namespace Lanroro
 					return JsonReader.Deserialize<T>(content);
 				}
 
-			} catch (Exception) {
+			} catch (Exception e) {
+				Debug.LogException(e);
 			}
 
 			return null;

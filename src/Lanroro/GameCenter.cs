@@ -81,7 +81,10 @@ namespace Lanroro
 				new GameObject(targetName, typeof(GameCenter));
 			}
 			
-			GameCenterIOS.SetupGameCenter(targetName, config);
+			if (Application.platform == RuntimePlatform.IPhonePlayer)
+				GameCenterIOS.SetupGameCenter(targetName, config);
+			else
+				GameCenterDefault.SetupGameCenter(targetName, config);
 
 
 			poolFile = new SecurityFile<GameCenterPool>("gcpool.bin");
@@ -182,12 +185,18 @@ namespace Lanroro
 				return;
 			}
 			foreach (var score in poolFile.content.scores) {
-				GameCenterIOS.ReportScore(score.id, score.score);
+				if (Application.platform == RuntimePlatform.IPhonePlayer)
+					GameCenterIOS.ReportScore(score.id, score.score);
+				else
+					GameCenterDefault.ReportScore(score.id, score.score);
 				reporting = true;
 				return;
 			}
 			foreach (var score in poolFile.content.achievements) {
-				GameCenterIOS.ReportAchievement(score.id, score.progress);
+				if (Application.platform == RuntimePlatform.IPhonePlayer)
+					GameCenterIOS.ReportAchievement(score.id, score.progress);
+				else
+					GameCenterDefault.ReportAchievement(score.id, score.progress);
 				reporting = true;
 				return;
 			}
@@ -205,7 +214,10 @@ namespace Lanroro
 			}
 
 			fetchingRecord = true;
-			GameCenterIOS.FetchGameCenterRecords(leaderboardId, playerScope, timeScope);
+			if (Application.platform == RuntimePlatform.IPhonePlayer)
+				GameCenterIOS.FetchGameCenterRecords(leaderboardId, playerScope, timeScope);
+			else
+				GameCenterDefault.FetchGameCenterRecords(leaderboardId, playerScope, timeScope);
 			return true;
 		}
 

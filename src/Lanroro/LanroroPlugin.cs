@@ -57,7 +57,7 @@ namespace Lanroro
 			var content = Common.GetPersistConfigString(configName);
 
 
-			if (ParseConfigString(content) || ParseConfigString(platformContent)) {
+			if (ParseConfigString(content) | ParseConfigString(platformContent)) {
 				return true;
 			}
 			return false;
@@ -67,7 +67,7 @@ namespace Lanroro
 			var platformContent = Common.GetResourceConfigString(Common.GetPlatformConfigName(configName));
 			var content = Common.GetResourceConfigString(configName);
 			
-			if (ParseConfigString(content) || ParseConfigString(platformContent)) {
+			if (ParseConfigString(content) | ParseConfigString(platformContent)) {
 				return true;
 			}
 			return false;

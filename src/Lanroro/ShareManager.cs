@@ -22,7 +22,10 @@ namespace Lanroro {
 				new GameObject(targetName, typeof(ShareManager));
 			}
 			config = Common.LoadConfig<Dictionary<string, object>>("share", false, true);
-			SharePluginIOS.SetupShare(targetName, config);
+			if (Application.platform == RuntimePlatform.IPhonePlayer)
+				SharePluginIOS.SetupShare(targetName, config);
+			else
+				SharePluginDefault.SetupShare(targetName, config);
 		}
 		
 		void Awake() {
@@ -33,7 +36,10 @@ namespace Lanroro {
 		}
 		
 		public static void Share(string text, string url) {
-			SharePluginIOS.Share(text, url);
+			if (Application.platform == RuntimePlatform.IPhonePlayer)
+				SharePluginIOS.Share(text, url);
+			else
+				SharePluginDefault.Share(text, url);
 		}
 		
 		public static void ShareWithURL(string text) {
@@ -41,7 +47,10 @@ namespace Lanroro {
 		}
 			
 		public static void RateApp() {
-			SharePluginIOS.RateApp();
+			if (Application.platform == RuntimePlatform.IPhonePlayer)
+				SharePluginIOS.RateApp();
+			else
+				SharePluginDefault.RateApp();
 		}
 		
 		void OnShareDone() {

@@ -28,7 +28,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
+		public static RuntimePlatform platform = RuntimePlatform.IPhonePlayer;
 
 		public static string persistentDataPath
 		{
