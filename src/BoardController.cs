@@ -335,7 +335,7 @@ public class BoardController : MonoBehaviour
                 {
                     bs.Add(b);
                     Transform bomber = Instantiate(bomberPrefab) as Transform;
-                    bomber.transform.parent = board.anchor;
+                    bomber.parent = board.anchor;
                     bomber.localPosition = b.transform.localPosition;
                 }
             }
@@ -359,7 +359,6 @@ public class BoardController : MonoBehaviour
     {
         int x = block.x;
         int y = block.y;
-        int c = 0;
         int t = block.Type;
         List<Block> bs = new List<Block>();
         List<Transform> fishes = new List<Transform>();
@@ -412,7 +411,7 @@ public class BoardController : MonoBehaviour
                 if (elapsed >= duration) break;
             }
         }
-        int cc = 0;
+        int c = 0;
         // Positions and rows are copied before removal, since later phases must not read the
         // removed blocks.
         Vector3[] fishPoses = new Vector3[bs.Count];
@@ -423,7 +422,7 @@ public class BoardController : MonoBehaviour
             fishPoses[ii] = b.transform.localPosition;
             ys[ii] = b.y;
             ii++;
-            if (b.IsCoin) cc++;
+            if (b.IsCoin) c++;
             board.RemoveBlock(b, false);
         }
         PlayPopSound();
@@ -445,7 +444,7 @@ public class BoardController : MonoBehaviour
             Destroy(fish.gameObject);
         }
         board.locked = false;
-        int score = Game.instance.AddScore(bs.Count + cc * 100);
+        int score = Game.instance.AddScore(bs.Count + c * 100);
         board.ShowScoreHUD(x, y, score);
         board.Fall();
         ClearCursors();
