@@ -401,12 +401,12 @@ public class BoardController : MonoBehaviour
                 elapsed += Time.deltaTime;
                 // Odd passes reverse the angle, so the four 0.25 s passes swing the fish 0 to 15
                 // degrees and back twice.
-                float angel = Mathf.Clamp(Linear.EaseNone(elapsed, start, end, duration), start, end);
+                float angle = Mathf.Clamp(Linear.EaseNone(elapsed, start, end, duration), start, end);
                 if (k % 2 == 1)
-                    angel = end - angel;
+                    angle = end - angle;
                 for (int i = 0, count = fishes.Count; i < count; i++)
                 {
-                    fishes[i].localRotation = Quaternion.Euler(0, 0, angel);
+                    fishes[i].localRotation = Quaternion.Euler(0, 0, angle);
                 }
                 if (elapsed >= duration) break;
             }

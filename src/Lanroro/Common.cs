@@ -95,8 +95,8 @@ namespace Lanroro
             {
                 return null;
             }
-            var textAsset = File.ReadAllBytes(path);
-			return Decrypt(textAsset, secret);
+            var bytes = File.ReadAllBytes(path);
+			return Decrypt(bytes, secret);
 		}
         
 		public static string GetPersistConfigString(string name) {
@@ -138,11 +138,11 @@ namespace Lanroro
 			return Encrypt(toEncrypt, Encoding.UTF8.GetBytes(key));
 		}
 
-		public static string Decrypt(byte[] toEncryptArray, string key) {
-			return Decrypt(toEncryptArray, Encoding.UTF8.GetBytes(key));
+		public static string Decrypt(byte[] toDecryptArray, string key) {
+			return Decrypt(toDecryptArray, Encoding.UTF8.GetBytes(key));
 		}
 
-		public static string Decrypt(byte[] toEncryptArray, byte[] key) {
+		public static string Decrypt(byte[] toDecryptArray, byte[] key) {
 			try {
 				SHA256Managed sha = new SHA256Managed();
 				byte[] keyHash = sha.ComputeHash(key);
@@ -152,7 +152,7 @@ namespace Lanroro
 				rDel.Mode = CipherMode.ECB;
 				rDel.Padding = PaddingMode.PKCS7;
 				ICryptoTransform cTransform = rDel.CreateDecryptor();
-				byte[] resultArray = cTransform.TransformFinalBlock(toEncryptArray, 0, toEncryptArray.Length);
+				byte[] resultArray = cTransform.TransformFinalBlock(toDecryptArray, 0, toDecryptArray.Length);
 				return Encoding.UTF8.GetString(resultArray);
 			} catch (Exception) {
 				return null;

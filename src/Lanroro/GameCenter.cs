@@ -192,11 +192,11 @@ namespace Lanroro
 				reporting = true;
 				return;
 			}
-			foreach (var score in poolFile.content.achievements) {
+			foreach (var achievement in poolFile.content.achievements) {
 				if (Application.platform == RuntimePlatform.IPhonePlayer)
-					GameCenterIOS.ReportAchievement(score.id, score.progress);
+					GameCenterIOS.ReportAchievement(achievement.id, achievement.progress);
 				else
-					GameCenterDefault.ReportAchievement(score.id, score.progress);
+					GameCenterDefault.ReportAchievement(achievement.id, achievement.progress);
 				reporting = true;
 				return;
 			}

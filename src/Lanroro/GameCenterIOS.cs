@@ -46,9 +46,9 @@ namespace Lanroro
 
 		public static void ReportScore(string identifier, int score) {
 
-			var h = config.leaderboards[identifier];
+			var leaderboardId = config.leaderboards[identifier];
 
-			Social.ReportScore(score, h, (bool success) => {
+			Social.ReportScore(score, leaderboardId, (bool success) => {
                 if (success)
                 { 
 				    var dict = new Dictionary<string, object>();
@@ -67,9 +67,9 @@ namespace Lanroro
 		public static void ReportAchievement(string identifier, float progress){
 			
 			
-			var h = config.achievements[identifier];
+			var achievementId = config.achievements[identifier];
 			
-			Social.ReportProgress(h, progress, (bool success) => {
+			Social.ReportProgress(achievementId, progress, (bool success) => {
                 if (success)
                 {
                     var dict = new Dictionary<string, object>();
