@@ -118,7 +118,7 @@ public class BoardController : MonoBehaviour
             // Only tool modes are reported to ItemManager; a plain group clear is not.
             if (mode != BoardMode.NormalMode)
             {
-                ItemManager.instance.AppleMode(mode);
+                ItemManager.instance.ApplyMode(mode);
             }
             mode = BoardMode.NormalMode;
         }

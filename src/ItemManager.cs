@@ -19,7 +19,7 @@ public class ItemManager : MonoBehaviour {
 		}
 	}
 
-	public void AppleMode(BoardMode mode) {
+	public void ApplyMode(BoardMode mode) {
 		usedCounts[(int)mode - 1]++;
 		ItemsModel.instance.AddStars(-1);
 		Game.instance.hud.Refresh();
