@@ -35,10 +35,6 @@ namespace UnityEngine
 			set { localPosition = (object)mParent == null ? value : mParent.InverseTransformPoint(value); }
 		}
 
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
 		public Transform Find(string name)
 		{
 			foreach (Transform t in children)
@@ -134,7 +130,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public byte[] bytes;
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

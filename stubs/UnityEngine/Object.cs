@@ -99,8 +99,6 @@ namespace UnityEngine
 			Engine.Refresh(this);
 		}
 
-		public GameObject() : this("New Game Object") { }
-
 		internal GameObject(string name, bool bare)
 		{
 			this.name = name;
