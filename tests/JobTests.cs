@@ -262,6 +262,8 @@ public class JobTests {
 			Assert.True(p.Logged("Chartboost: interstitial shown"));
 			Assert.True(p.Logged("Revmob: interstitial cached"));
 			Assert.True(ChartBoostPluginIOS.ChartBoostHasCachedInterstitial());
+			Assert.True(RevmobManager.instance.ShowInterstitial2());
+			Assert.True(p.Logged("Revmob: interstitial shown"));
 			p.Paid("remove_ads");
 			Engine.log.Clear();
 			p.Start();

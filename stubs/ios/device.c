@@ -15,8 +15,8 @@ typedef void (*log_fn)(const char *text);
 static send_fn unity_send;
 static log_fn unity_log;
 static char data_path[1024] = "save";
-static char store_target[128], gc_target[128], share_target[128], cb_target[128];
-static int products_fetched, cb_interstitial;
+static char store_target[128], gc_target[128], share_target[128], cb_target[128], revmob_target[128];
+static int products_fetched, cb_interstitial, revmob_interstitial;
 
 static void UnitySendMessage(const char *target, const char *method, const char *message)
 {
@@ -44,7 +44,7 @@ void UnityStubInit(send_fn send, log_fn print, const char *path)
 	unity_send = send;
 	unity_log = print;
 	snprintf(data_path, sizeof data_path, "%s", path);
-	products_fetched = cb_interstitial = 0;
+	products_fetched = cb_interstitial = revmob_interstitial = 0;
 }
 
 /* store */
@@ -142,8 +142,19 @@ void ChartBoostShowInterstitial(void)
 
 /* Revmob */
 void RevmobSetup(const char *key) { }
-void SetRevmobCallbackHandler(const char *target) { }
-void RevmobCacheInterstitial(void) { say("Revmob: interstitial cached"); }
+void SetRevmobCallbackHandler(const char *target) { keep(revmob_target, target); }
+void RevmobCacheInterstitial(void)
+{
+	revmob_interstitial = 1;
+	say("Revmob: interstitial cached");
+}
+int RevmobHasCachedInterstitial(void) { return revmob_interstitial; }
+void RevmobShowInterstitial(void)
+{
+	revmob_interstitial = 0;
+	say("Revmob: interstitial shown");
+	UnitySendMessage(revmob_target, "OnRevmobInterstitialDimissed", "");
+}
 
 /* PJUtils */
 int TestVersion(void) { return 0; }
